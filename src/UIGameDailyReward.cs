@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 /// <summary>
-/// Weekly login reward page. data holds the sign-in day count, and each use reduces it with % 7 to
-/// pick the tile for today.
+/// Weekly login reward page. data holds the sign-in day count, and each use reduces it to a day
+/// of the week, 1..7, to pick the tile for today.
 /// </summary>
 public class UIGameDailyReward : BaseUIPage
 {
@@ -56,9 +56,9 @@ public class UIGameDailyReward : BaseUIPage
         {
             trans.Find("Static_Image").SetActive(false);
         }
-        // Example: data 9 gives curDay 2, so day 1 shows as claimed. A multiple of 7 gives 0, and
-        // nothing is marked.
-        int curDay = (int)data % 7;
+        // Example: data 9 gives curDay 2, so day 1 shows as claimed. A multiple of 7 gives 7, so
+        // days 1..6 do.
+        int curDay = ((int)data - 1) % 7 + 1;
         for (int i = 1; i < curDay; i++)
         {
             dayDic[i].Find("Static_Image").SetActive(true);
@@ -76,7 +76,7 @@ public class UIGameDailyReward : BaseUIPage
 
     void SetDailySucceed(int _dCount)
     {
-        int curDay = (int)data % 7;
+        int curDay = ((int)data - 1) % 7 + 1;
         // Today's tile is marked before the duplicate check, so it shows as claimed even when the
         // early return below is taken.
         dayDic[curDay].Find("Static_Image").SetActive(true);
