@@ -50,6 +50,13 @@ namespace UnityEngine
         {
         }
 
+        /// <summary>A prefab asset holds its view and is not in the scene.</summary>
+        internal GameObject(string name, string[] view) : this(name, new Transform())
+        {
+            this.view = view;
+            EngineLoop.objects.Remove(this);
+        }
+
         private GameObject(string name, Transform transform)
         {
             this.name = name;
@@ -332,7 +339,7 @@ namespace UnityEngine
             Object asset;
             if (typeof(T) == typeof(GameObject))
             {
-                asset = File.Exists(file) ? new GameObject(Path.GetFileName(path)) { view = File.ReadAllLines(file) } : null;
+                asset = File.Exists(file) ? new GameObject(Path.GetFileName(path), File.ReadAllLines(file)) : null;
             }
             else if (typeof(T) == typeof(TextAsset))
             {
