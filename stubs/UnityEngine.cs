@@ -51,17 +51,19 @@ namespace UnityEngine
         }
 
         /// <summary>A prefab asset holds its view and is not in the scene.</summary>
-        internal GameObject(string name, string[] view) : this(name, new Transform())
+        internal GameObject(string name, string[] view) : this(name, new Transform(), false)
         {
             this.view = view;
-            EngineLoop.objects.Remove(this);
         }
 
-        private GameObject(string name, Transform transform)
+        private GameObject(string name, Transform transform, bool inScene = true)
         {
             this.name = name;
             Attach(transform);
-            EngineLoop.objects.Add(this);
+            if (inScene)
+            {
+                EngineLoop.objects.Add(this);
+            }
         }
 
         public Transform transform => (Transform)components[0];
