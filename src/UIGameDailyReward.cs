@@ -37,12 +37,11 @@ public class UIGameDailyReward : BaseUIPage
             PlatformUtil.Instance().OnShowAdRewarded("DailyRewardDouble", "MIXED_AD_4");
         });
 
-        Transform trans = null;
         foreach (GameDailyReward reward in GameStaticDataManager.dailyRewardDataDic.Values)
         {
             // reward.ID is 1-based and picks a child of Content, so IDs must run from 1 without
             // passing the number of children.
-            trans = content.GetChild(reward.ID - 1);
+            Transform trans = content.GetChild(reward.ID - 1);
             trans.Find("Static_Text").GetComponent<Text>().text = string.Format("{0} Day", reward.Days);
             trans.Find("Text_Coins").GetComponent<Text>().text = string.Format("+{0}", reward.GetGoldCoins);
             // Keyed by Days. A second reward with the same Days would make Add throw.
@@ -81,9 +80,7 @@ public class UIGameDailyReward : BaseUIPage
         // early return below is taken.
         dayDic[curDay].Find("Static_Image").SetActive(true);
 
-        string preTimeStr = string.Empty;
-        int prevDay = 0;
-        Singleton<GamePlayerPrefsManager>.Instance.GetSignInData(out preTimeStr, out prevDay);
+        Singleton<GamePlayerPrefsManager>.Instance.GetSignInData(out string preTimeStr, out int prevDay);
         // Matching the stored day means today was already claimed. Nothing is paid and the close
         // timer is never started.
         if (prevDay == (int)data)

@@ -246,8 +246,7 @@ public class UIGamePlayer : BaseUIPage
                 Singletion<GameManager>.Instance.curToken = GameData.GameToken;
                 Singletion<GameManager>.Instance.isUpdateToken = false;
             }
-            float value = Singletion<GameManager>.Instance.curToken;
-            tokenText.text = Mathf.FloorToInt(value).ToString();
+            tokenText.text = Mathf.FloorToInt(Singletion<GameManager>.Instance.curToken).ToString();
         }
     }
 

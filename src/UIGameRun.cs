@@ -634,8 +634,7 @@ public class UIGameRun : BaseUIPage
                 Singletion<GameManager>.Instance.isUpdateToken = false;
             }
 
-            float _token = Singletion<GameManager>.Instance.curToken;
-            tokenText.text = Mathf.FloorToInt(_token).ToString();
+            tokenText.text = Mathf.FloorToInt(Singletion<GameManager>.Instance.curToken).ToString();
         }
     }
 }
